@@ -129,9 +129,9 @@ public class PlayerScript : MonoBehaviour
         // speed stays at jumpHeight until the player leaves the ground.
         if((holdJump & grounded)){ //jump initial
             rb2D.velocity = new Vector2(rb2D.velocity.x, jumpHeight);
-        }else if(cancelJump & !holdJump){ //even though we cancel the initial jump, we slow the player down
-            // Releasing early swaps vertical speed for its square root, e.g. 9 drops to 3, and
-            // only once per jump; a negative speed gives NaN.
+        }else if(cancelJump & !holdJump & rb2D.velocity.y > 0){ //even though we cancel the initial jump, we slow the player down
+            // Releasing early swaps a rising vertical speed for its square root, e.g. 9 drops to 3,
+            // and only once per jump; a falling speed is left as it is.
             rb2D.velocity = new Vector2(rb2D.velocity.x, Mathf.Sqrt(rb2D.velocity.y));
             cancelJump = false;
         }
