@@ -150,12 +150,11 @@ public static class Program
     static string Run(Scene scene, string[] words)
     {
         string[] args = words.Skip(1).ToArray();
-        KeyCode[] keys = args.Select(name => KeyNames.GetValueOrDefault(name)).ToArray();
         switch (words.FirstOrDefault())
         {
-            case "hold" when !keys.Contains(KeyCode.None):
+            case "hold" when args.All(KeyNames.ContainsKey):
                 Input.keys.Clear();
-                Input.keys.UnionWith(keys);
+                Input.keys.UnionWith(args.Select(name => KeyNames[name]));
                 return null;
             case "mouse" when args.Length == 2 && float.TryParse(args[0], out float x) && float.TryParse(args[1], out float y):
                 Input.mousePosition = new Vector3(x, y);
