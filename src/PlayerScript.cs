@@ -129,9 +129,9 @@ public class PlayerScript : MonoBehaviour
         // speed stays at jumpHeight until the player leaves the ground.
         if((holdJump & grounded)){ //jump initial
             rb2D.velocity = new Vector2(rb2D.velocity.x, jumpHeight);
-        }else if(cancelJump & !holdJump & rb2D.velocity.y > 0){ //even though we cancel the initial jump, we slow the player down
+        }else if(cancelJump & !holdJump & rb2D.velocity.y > 1){ //even though we cancel the initial jump, we slow the player down
             // Releasing early swaps a rising vertical speed for its square root, e.g. 9 drops to 3,
-            // and only once per jump; a falling speed is left as it is.
+            // and only once per jump; a speed of 1 or less, which its root would not lower, is left as it is.
             rb2D.velocity = new Vector2(rb2D.velocity.x, Mathf.Sqrt(rb2D.velocity.y));
             cancelJump = false;
         }

@@ -52,6 +52,12 @@ public class JobTests
         scene.Step(100);
         Assert.True(scene.player.grounded);
         Assert.Equal(1, scene.player.transform.position.y, 3);
+        Hold(KeyCode.Space);
+        scene.Step(43);
+        rising = scene.body.velocity.y;
+        Hold();
+        scene.Step(1);
+        Assert.Equal(rising - Fall, scene.body.velocity.y, 3);
     }
 
     [Fact]
