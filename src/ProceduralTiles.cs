@@ -42,20 +42,20 @@ public class ProceduralTiles : MonoBehaviour
         for(int x=0;x<width;x++)
         {
             float value = 0;
-            float frequency1 = frequency;
+            float octaveFrequency = frequency;
             // The first octave may reach half of maxHeight; each later octave scales its amplitude
             // by persistence and its frequency by lacunarity.
-            float _amplitude = maxHeight / 2;
+            float amplitude = maxHeight / 2;
 
             //add up noise
             for(int i =0;i<octaves;i++)
             {
                 // The seed is used as Perlin's second coordinate, so each seed reads a different
                 // row of the same noise field.
-                float noiseValue = x * frequency1;
-                value += Mathf.PerlinNoise(noiseValue,seed) * _amplitude;
-                frequency1 *= lacunarity;
-                _amplitude *= persistence;
+                float sampleX = x * octaveFrequency;
+                value += Mathf.PerlinNoise(sampleX,seed) * amplitude;
+                octaveFrequency *= lacunarity;
+                amplitude *= persistence;
             }
             // Rounding happens before the clamp, so every height is a whole number between
             // minHeight and maxHeight.
