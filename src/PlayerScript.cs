@@ -127,7 +127,7 @@ public class PlayerScript : MonoBehaviour
 
         // Vertical speed is set again on every grounded step while the key is held, so the upward
         // speed stays at jumpHeight until the player leaves the ground.
-        if((holdJump & grounded)){ //jump initial
+        if(holdJump & grounded){ //jump initial
             rb2D.velocity = new Vector2(rb2D.velocity.x, jumpHeight);
         }else if(cancelJump & !holdJump & rb2D.velocity.y > 1){ //even though we cancel the initial jump, we slow the player down
             // Releasing early swaps a rising vertical speed for its square root, e.g. 9 drops to 3,
