@@ -6,7 +6,7 @@ using Xunit;
 // The engine's state is global, so every test stays in this one class and they run one at a time.
 public class JobTests
 {
-    const float Fall = 9.81f * 0.02f; // vertical speed that gravity takes in one step
+    static readonly float Fall = -Physics2D.gravity.y * Time.fixedDeltaTime; // vertical speed that gravity takes in one step
     readonly Scene scene = new Scene();
 
     static void Hold(params KeyCode[] keys)
